@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using GTA;
+using GTA.Native;
+using NativeUI;
+
+namespace BennysMotorworks
+{
+    /// <summary>
+    /// Two-item toggle menu for the turbo upgrade. Index 0 means off and index 1 means on; the
+    /// badge and toggle calls depend on that order.
+    /// </summary>
+    public class TurboMenu : UIMenu, IModMenu
+    {
+        public bool HasItems { get; set; }
+
+        private List<UIMenu> _children;
+
+        /// <summary>
+        /// Holds the committed turbo state that is restored when the menu closes. It starts false
+        /// until an item is activated.
+        /// </summary>
+        public bool XenonLightsOn;
+
+        public TurboMenu() : base("", "TURBO")
+        {
+            SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
+            _children = new List<UIMenu>();
+        }
+
+        public void OnOpen()
+        {
+        }
+
+        public void BuildMenuFor(Vehicle lowrider)
+        {
+            // Only items are cleared. Handlers added to OnIndexChange and OnMenuClose by earlier
+            // builds stay attached, so repeated builds add more of them.
+            Clear();
+
+            var modOn = new UIMenuItem("None");
+            var modOff = new UIMenuItem("Turbo Tuning");
+
+            modOn.SetRightBadge(UIMenuItem.BadgeStyle.None);
+            modOff.SetRightBadge(UIMenuItem.BadgeStyle.None);
+
+            if (Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, (int) VehicleToggleMod.Turbo))
+            {
+                modOff.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+            }
+            else
+            {
+                modOn.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+            }
+
+            modOn.Activated += (menu, item) =>
+            {
+                // Badges are set by index, so these handlers rely on AddItem order below.
+                MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.None);
+                MenuItems[0].SetRightBadge(UIMenuItem.BadgeStyle.Car);
+
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
+                            (int)VehicleToggleMod.Turbo, false);
+                XenonLightsOn = false;
+            };
+
+            modOff.Activated += (menu, item) =>
+            {
+                MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                MenuItems[0].SetRightBadge(UIMenuItem.BadgeStyle.None);
+
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
+                            (int)VehicleToggleMod.Turbo, true);
+                XenonLightsOn = true;
+            };
+
+            // Previews the highlighted option. Index 1 turns the turbo on.
+            OnIndexChange += ((sender, index) =>
+            {
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
+                    (int) VehicleToggleMod.Turbo, (index == 1));
+            });
+
+            // Restores the committed state, so scrolling away without activating does not keep the
+            // preview.
+            OnMenuClose += (sender) =>
+            {
+                Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
+                   (int)VehicleToggleMod.Turbo, XenonLightsOn);
+            };
+
+
+            AddItem(modOn);
+            AddItem(modOff);
+            RefreshIndex();
+
+            HasItems = MenuItems.Count > 0;
+        }
+
+        /// <summary>
+        /// Hides the base Process with the same per-frame order as WheelMenu. The child list is
+        /// never filled here.
+        /// </summary>
+        public new void Process()
+        {
+            ProcessControl();
+            ProcessMouse();
+
+            Draw();
+
+            foreach (var child in _children)
+            {
+                child.ProcessControl();
+                child.ProcessMouse();
+                child.Draw();
+            }
+        }
+    }
+}
