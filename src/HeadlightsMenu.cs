@@ -51,8 +51,8 @@ namespace BennysMotorworks
 
 		private List<UIMenu> _children;
 		/// <summary>
-		/// Set only when an item is activated, and reapplied on close so that scrolling previews do
-		/// not stick.
+		/// Read from the vehicle when the menu is built, set when an item is activated, and
+		/// reapplied on close so that scrolling previews do not stick.
 		/// </summary>
 		public bool XenonLightsOn = false;
 
@@ -95,7 +95,8 @@ namespace BennysMotorworks
 				xenonItem.SetRightBadge(UIMenuItem.BadgeStyle.None);
 
 				// Toggle mod 22 is the xenon slot used by every call in this block.
-				if (Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, 22))
+				XenonLightsOn = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, 22);
+				if (XenonLightsOn)
 				{
 					xenonItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 				}
@@ -202,9 +203,10 @@ namespace BennysMotorworks
 					var colorItem = new UIMenuItem(Regex.Replace(name,
 						@"(\B[A-Z]+?(?=[A-Z][^A-Z])|\B[A-Z]+?(?=[^A-Z]))", " $1"));
 
-					// Color equality also compares names, so a colour read back from the vehicle
-					// may not match any item and then no badge is shown.
-					if (Color.FromKnownColor(_colors[i]) == NeonColor)
+					// Compares red, green and blue only, since Color equality also compares names
+					// and the colour read back from the vehicle has none.
+					var knownColor = Color.FromKnownColor(_colors[i]);
+					if (knownColor.R == NeonColor.R && knownColor.G == NeonColor.G && knownColor.B == NeonColor.B)
 						colorItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 					// Copy of the loop variable so each handler keeps its own index.
 					int x = i;

@@ -18,8 +18,8 @@ namespace BennysMotorworks
         private List<UIMenu> _children;
 
         /// <summary>
-        /// Holds the committed turbo state that is restored when the menu closes. It starts false
-        /// until an item is activated.
+        /// Holds the committed turbo state that is restored when the menu closes. It starts as the
+        /// vehicle's state when the menu is built.
         /// </summary>
         public bool XenonLightsOn;
 
@@ -45,7 +45,8 @@ namespace BennysMotorworks
             modOn.SetRightBadge(UIMenuItem.BadgeStyle.None);
             modOff.SetRightBadge(UIMenuItem.BadgeStyle.None);
 
-            if (Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, (int) VehicleToggleMod.Turbo))
+            XenonLightsOn = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, (int) VehicleToggleMod.Turbo);
+            if (XenonLightsOn)
             {
                 modOff.SetRightBadge(UIMenuItem.BadgeStyle.Car);
             }

@@ -363,7 +363,7 @@ namespace BennysMotorworks
             }
 
             tyreSmokeMenu.OnIndexChange += (menu, index) =>
-                SetSmokeColor(lowrider, Color.FromKnownColor(_colors[index + 29]));
+                SetSmokeColor(lowrider, Color.FromKnownColor(_colors[index + 27]));
 
             // Restores the committed colour after previewing. It does not restore the on/off
             // toggle.

@@ -98,6 +98,25 @@ public class ShopTests
         Assert.Equal("FrontWheels 65", shop.Badged);
     }
 
+    [Fact]
+    public void TyreSmokePreviewsTheHighlightedColourAndNoneTurnsItOff()
+    {
+        var shop = new ShopDriver();
+        shop.Open();
+        shop.Choose("Wheels");
+        shop.Choose("Tyre Smoke");
+        shop.Down();
+        Assert.Equal("Antique White", shop.Highlighted);
+        Assert.Equal(Rgb(KnownColor.AntiqueWhite), Read(shop, Hash.GET_VEHICLE_TYRE_SMOKE_COLOR, 3));
+
+        shop.Choose("Aqua");
+        Assert.True(IsOn(shop, (int)VehicleToggleMod.TyreSmoke));
+        Assert.Equal(Rgb(KnownColor.Aqua), Read(shop, Hash.GET_VEHICLE_TYRE_SMOKE_COLOR, 3));
+
+        shop.Up(2);
+        shop.Select();
+        Assert.False(IsOn(shop, (int)VehicleToggleMod.TyreSmoke));
+    }
 
     [Fact]
     public void AWheelColorKeepsThePearlAndBackRestoresTheChosenOne()
@@ -140,5 +159,72 @@ public class ShopTests
         Assert.Equal(new[] { 3, 2 }, Read(shop, Hash.GET_VEHICLE_MOD_COLOR_2, 3).Take(2));
     }
 
+    [Fact]
+    public void LightsSwitchXenonsNeonSidesAndAColourTheNextOpeningMarks()
+    {
+        var shop = new ShopDriver();
+        Function.Call(Hash.TOGGLE_VEHICLE_MOD, shop.Car.Handle, 22, true);
+        shop.Open();
+        shop.Choose("Lights");
+        shop.Choose("Headlights");
+        shop.Back();
+        Assert.True(IsOn(shop, 22));
+        shop.Choose("Headlights");
+        shop.Choose("Stock Lights");
+        Assert.False(IsOn(shop, 22));
+        shop.Choose("Xenon Lights");
+        Assert.True(IsOn(shop, 22));
+        shop.Back();
 
+        shop.Choose("Neon Layout");
+        shop.Choose("Front and Back");
+        for (var side = 0; side < 4; side++)
+            Assert.Equal(side >= 2, Function.Call<bool>(Hash.GET_VEHICLE_NEON_ENABLED, shop.Car.Handle, side));
+        shop.Back();
+
+        shop.Choose("Neon Color");
+        shop.Choose("Aqua");
+        Assert.Equal(Rgb(KnownColor.Aqua), Read(shop, Hash.GET_VEHICLE_NEON_COLOUR, 3));
+        shop.Back(3);
+        shop.Open();
+        shop.Choose("Lights");
+        shop.Choose("Neon Color");
+        Assert.Equal("Aqua", shop.Badged);
+    }
+
+    [Fact]
+    public void TurboGoesOnAndOffAndBackWithoutChoosingKeepsIt()
+    {
+        var shop = new ShopDriver();
+        Function.Call(Hash.TOGGLE_VEHICLE_MOD, shop.Car.Handle, (int)VehicleToggleMod.Turbo, true);
+        shop.Open();
+        shop.Choose("Turbo");
+        shop.Back();
+        Assert.True(IsOn(shop, (int)VehicleToggleMod.Turbo));
+
+        shop.Choose("Turbo");
+        shop.Choose("None");
+        Assert.False(IsOn(shop, (int)VehicleToggleMod.Turbo));
+        shop.Choose("Turbo Tuning");
+        Assert.True(IsOn(shop, (int)VehicleToggleMod.Turbo));
+    }
+
+    [Fact]
+    public void PlatesSetTheColourFramingTheBackPlateAndFitAHolder()
+    {
+        var shop = new ShopDriver(VehicleMod.PlateHolder);
+        shop.Open();
+        shop.Choose("Plates");
+        shop.Choose("Plate Color");
+        Assert.Equal(CameraPosition.BackPlate, Camera.MainCameraPosition);
+        shop.Choose("Yellow on Blue");
+        Assert.Equal(2, Function.Call<int>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT_INDEX, shop.Car.Handle));
+        shop.Back();
+        Assert.Equal(CameraPosition.Car, Camera.MainCameraPosition);
+
+        shop.Choose("Plate Holder");
+        Assert.Equal(CameraPosition.BackPlate, Camera.MainCameraPosition);
+        shop.Choose("PlateHolder 1");
+        Assert.Equal(1, Mod(shop, VehicleMod.PlateHolder));
+    }
 }
