@@ -42,9 +42,9 @@ namespace NativeUI
 
         public List<UIMenuItem> MenuItems { get; private set; }
 
-        public int CurrentSelection { get; set; }
+        public int CurrentSelection { get; private set; }
 
-        public UIMenu ParentMenu { get; set; }
+        public UIMenu ParentMenu { get; private set; }
 
         public bool Visible
         {
@@ -192,9 +192,9 @@ namespace NativeUI
 
         public event ItemActivatedEvent Activated;
 
-        public string Text { get; set; }
+        public string Text { get; private set; }
 
-        public string Description { get; set; }
+        public string Description { get; private set; }
 
         public BadgeStyle RightBadge { get; private set; }
 

@@ -56,16 +56,17 @@ namespace GTA.Native
 
         public static void Call(Hash hash, params InputArgument[] arguments)
         {
-            Run(hash, arguments.Select(argument => argument.Value).ToArray(), arguments);
+            Run(hash, arguments);
         }
 
         public static T Call<T>(Hash hash, params InputArgument[] arguments)
         {
-            return (T)Run(hash, arguments.Select(argument => argument.Value).ToArray(), arguments);
+            return (T)Run(hash, arguments);
         }
 
-        private static object Run(Hash hash, object[] a, InputArgument[] arguments)
+        private static object Run(Hash hash, InputArgument[] arguments)
         {
+            object[] a = arguments.Select(argument => argument.Value).ToArray();
             switch (hash)
             {
                 case Hash.GET_NUM_MOD_COLORS:

@@ -50,7 +50,7 @@ namespace GTA
             set { ModColor2[1] = (int)value; }
         }
 
-        public Vector3 Position { get; set; }
+        public Vector3 Position { get; private set; }
 
         /// <summary>The stand-in's vehicles stand level, facing north: x right, y forward, z up.</summary>
         public Vector3 GetOffsetInWorldCoords(Vector3 offset)
