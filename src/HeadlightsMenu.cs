@@ -80,6 +80,7 @@ namespace BennysMotorworks
 		public void BuildMenuFor(Vehicle lowrider)
 		{
 			Clear();
+			_children.Clear();
 
 			// Headlight color (xenon lights)
 			#region Headlights Color/Xenon lights

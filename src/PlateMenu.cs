@@ -28,6 +28,7 @@ namespace BennysMotorworks
 
 		int _plateIndex;
 		private List<UIMenu> _children;
+		private MenuChangeEvent _moveCamera;
 
 		public PlateMenu() : base("", "PLATE NUMBER")
 		{
@@ -53,11 +54,13 @@ namespace BennysMotorworks
 		public void BuildMenuFor(Vehicle lowrider)
 		{
 			Clear();
+			_children.Clear();
 			// plate color / index
 			_plateIndex = Function.Call<int>(Hash.GET_VEHICLE_NUMBER_PLATE_TEXT_INDEX, lowrider.Handle);
 
-			// Subscribed on every rebuild and never removed, so repeated builds stack handlers.
-			OnMenuChange += delegate (UIMenu oldMenu, UIMenu newMenu, bool forward)
+			// The handler of an earlier build is taken off, so only this vehicle's stays attached.
+			OnMenuChange -= _moveCamera;
+			OnMenuChange += _moveCamera = delegate (UIMenu oldMenu, UIMenu newMenu, bool forward)
 			{
 				// Plate colour has no ModNames entry, so it gets its own camera position here.
 				if ((newMenu.Subtitle as UIText).Caption == "PLATE COLOR")
@@ -80,9 +83,11 @@ namespace BennysMotorworks
 
 				Camera.MainCameraPosition = thisMod.Value.CameraPosition;
 
-				// Closes the parts opened above and resets the camera when this submenu closes.
-				newMenu.OnMenuClose += delegate (UIMenu menu)
+				// Closes the parts opened above and resets the camera when this submenu closes, once.
+				MenuCloseEvent closeParts = null;
+				newMenu.OnMenuClose += closeParts = delegate (UIMenu menu)
 				{
+					newMenu.OnMenuClose -= closeParts;
 					KeyValuePair<int, ModPreviewInfo> thisMod_ = MainMenu.ModNames.FirstOrDefault(pair => pair.Value.Name.ToUpper() == (newMenu.Subtitle as UIText).Caption);
 
 					if (thisMod_.Equals(default(KeyValuePair<int, ModPreviewInfo>)))

@@ -16,6 +16,8 @@ namespace BennysMotorworks
         public bool HasItems { get; set; }
 
         private List<UIMenu> _children;
+        private IndexChangedEvent _preview;
+        private MenuCloseEvent _restore;
 
         /// <summary>
         /// Holds the committed turbo state that is restored when the menu closes. It starts as the
@@ -35,9 +37,10 @@ namespace BennysMotorworks
 
         public void BuildMenuFor(Vehicle lowrider)
         {
-            // Only items are cleared. Handlers added to OnIndexChange and OnMenuClose by earlier
-            // builds stay attached, so repeated builds add more of them.
+            // The handlers of an earlier build are taken off, so only this vehicle's stay attached.
             Clear();
+            OnIndexChange -= _preview;
+            OnMenuClose -= _restore;
 
             var modOn = new UIMenuItem("None");
             var modOff = new UIMenuItem("Turbo Tuning");
@@ -77,7 +80,7 @@ namespace BennysMotorworks
             };
 
             // Previews the highlighted option. Index 1 turns the turbo on.
-            OnIndexChange += ((sender, index) =>
+            OnIndexChange += _preview = ((sender, index) =>
             {
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
                     (int) VehicleToggleMod.Turbo, (index == 1));
@@ -85,7 +88,7 @@ namespace BennysMotorworks
 
             // Restores the committed state, so scrolling away without activating does not keep the
             // preview.
-            OnMenuClose += (sender) =>
+            OnMenuClose += _restore = (sender) =>
             {
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
                    (int)VehicleToggleMod.Turbo, XenonLightsOn);

@@ -42,6 +42,7 @@ namespace BennysMotorworks
         /// submenu missing from this list never shows.
         /// </summary>
         private List<UIMenu> _children;
+        private MenuCloseEvent _resetCamera;
 
         public WheelMenu() : base("", "WHEELS")
         {
@@ -297,9 +298,14 @@ namespace BennysMotorworks
                 var selectedWheel = new Tuple<int, int>((int)Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
                     Function.Call<int>(Hash.GET_VEHICLE_MOD, lowrider.Handle, (int)VehicleMod.FrontWheels));
 
-                // Only types 8 and 9 change the mod index during preview, so only they need
-                // restoring here.
-                if (selectedWheel.Item1 != 8 && selectedWheel.Item1 != 9) return;
+                // Puts back the committed tyre. Other types kept their mod during preview, so only
+                // the custom flag is restored; types 8 and 9 also get back the committed mod.
+                if (selectedWheel.Item1 != 8 && selectedWheel.Item1 != 9)
+                {
+                    Function.Call(Hash.SET_VEHICLE_MOD,
+                        lowrider.Handle, (int)VehicleMod.FrontWheels, selectedWheel.Item2, IsCustomTyre);
+                    return;
+                }
 
                 Function.Call(Hash.SET_VEHICLE_MOD,
                     lowrider.Handle, (int)VehicleMod.FrontWheels, WheelType.Item2, IsCustomTyre);
@@ -362,8 +368,9 @@ namespace BennysMotorworks
                 tyreSmokeMenu.AddItem(smokeItem);
             }
 
+            // None previews no colour, so it shows the committed one.
             tyreSmokeMenu.OnIndexChange += (menu, index) =>
-                SetSmokeColor(lowrider, Color.FromKnownColor(_colors[index + 27]));
+                SetSmokeColor(lowrider, index == 0 ? TyreSmokeColor : Color.FromKnownColor(_colors[index + 27]));
 
             // Restores the committed colour after previewing. It does not restore the on/off
             // toggle.
@@ -377,8 +384,10 @@ namespace BennysMotorworks
 
             BindMenuToItem(tyreSmokeMenu, tyreSmokeItem);
 
-            // Puts the camera back on the whole car once the top-level wheel menu closes.
-            OnMenuClose += menu =>
+            // Puts the camera back on the whole car once the top-level wheel menu closes. The
+            // handler of an earlier build is taken off first.
+            OnMenuClose -= _resetCamera;
+            OnMenuClose += _resetCamera = menu =>
             {
                 Camera.MainCameraPosition = CameraPosition.Car;
             };

@@ -79,6 +79,11 @@ public class ShopTests
         shop.Open();
         shop.Choose("Wheels");
         Assert.Equal(CameraPosition.Wheels, Camera.MainCameraPosition);
+        shop.Choose("Tyres");
+        shop.Down();
+        shop.Back();
+        Assert.False(Function.Call<bool>(Hash.GET_VEHICLE_MOD_VARIATION, shop.Car.Handle, (int)VehicleMod.FrontWheels));
+
         shop.Choose("Wheel Type");
         shop.Choose("Benny's Originals");
         shop.Choose("FrontWheels 3");
@@ -114,6 +119,7 @@ public class ShopTests
         Assert.Equal(Rgb(KnownColor.Aqua), Read(shop, Hash.GET_VEHICLE_TYRE_SMOKE_COLOR, 3));
 
         shop.Up(2);
+        Assert.Equal(Rgb(KnownColor.Aqua), Read(shop, Hash.GET_VEHICLE_TYRE_SMOKE_COLOR, 3));
         shop.Select();
         Assert.False(IsOn(shop, (int)VehicleToggleMod.TyreSmoke));
     }
