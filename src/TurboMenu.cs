@@ -23,7 +23,7 @@ namespace BennysMotorworks
         /// Holds the committed turbo state that is restored when the menu closes. It starts as the
         /// vehicle's state when the menu is built.
         /// </summary>
-        public bool XenonLightsOn;
+        public bool TurboOn;
 
         public TurboMenu() : base("", "TURBO")
         {
@@ -42,23 +42,23 @@ namespace BennysMotorworks
             OnIndexChange -= _preview;
             OnMenuClose -= _restore;
 
-            var modOn = new UIMenuItem("None");
-            var modOff = new UIMenuItem("Turbo Tuning");
+            var noneItem = new UIMenuItem("None");
+            var turboItem = new UIMenuItem("Turbo Tuning");
 
-            modOn.SetRightBadge(UIMenuItem.BadgeStyle.None);
-            modOff.SetRightBadge(UIMenuItem.BadgeStyle.None);
+            noneItem.SetRightBadge(UIMenuItem.BadgeStyle.None);
+            turboItem.SetRightBadge(UIMenuItem.BadgeStyle.None);
 
-            XenonLightsOn = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, (int) VehicleToggleMod.Turbo);
-            if (XenonLightsOn)
+            TurboOn = Function.Call<bool>(Hash.IS_TOGGLE_MOD_ON, lowrider.Handle, (int) VehicleToggleMod.Turbo);
+            if (TurboOn)
             {
-                modOff.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                turboItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
             }
             else
             {
-                modOn.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                noneItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
             }
 
-            modOn.Activated += (menu, item) =>
+            noneItem.Activated += (menu, item) =>
             {
                 // Badges are set by index, so these handlers rely on AddItem order below.
                 MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.None);
@@ -66,17 +66,17 @@ namespace BennysMotorworks
 
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
                             (int)VehicleToggleMod.Turbo, false);
-                XenonLightsOn = false;
+                TurboOn = false;
             };
 
-            modOff.Activated += (menu, item) =>
+            turboItem.Activated += (menu, item) =>
             {
                 MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.Car);
                 MenuItems[0].SetRightBadge(UIMenuItem.BadgeStyle.None);
 
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
                             (int)VehicleToggleMod.Turbo, true);
-                XenonLightsOn = true;
+                TurboOn = true;
             };
 
             // Previews the highlighted option. Index 1 turns the turbo on.
@@ -91,12 +91,12 @@ namespace BennysMotorworks
             OnMenuClose += _restore = (sender) =>
             {
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle,
-                   (int)VehicleToggleMod.Turbo, XenonLightsOn);
+                   (int)VehicleToggleMod.Turbo, TurboOn);
             };
 
 
-            AddItem(modOn);
-            AddItem(modOff);
+            AddItem(noneItem);
+            AddItem(turboItem);
             RefreshIndex();
 
             HasItems = MenuItems.Count > 0;
