@@ -85,9 +85,9 @@ namespace BennysMotorworks
 			// Headlight color (xenon lights)
 			#region Headlights Color/Xenon lights
 			{
-				var H_1 = new UIMenu("", "HEADLIGHTS");
-				H_1.SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
-				_children.Add(H_1);
+				var headlightsMenu = new UIMenu("", "HEADLIGHTS");
+				headlightsMenu.SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
+				_children.Add(headlightsMenu);
 
 				var stockItem = new UIMenuItem("Stock Lights");
 				var xenonItem = new UIMenuItem("Xenon Lights");
@@ -107,35 +107,35 @@ namespace BennysMotorworks
 				}
 
 				stockItem.Activated += delegate (UIMenu menu, UIMenuItem item) {
-					(H_1.MenuItems[1] as UIMenuItem).SetRightBadge(UIMenuItem.BadgeStyle.None);
-					(H_1.MenuItems[0] as UIMenuItem).SetRightBadge(UIMenuItem.BadgeStyle.Car);
+					headlightsMenu.MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.None);
+					headlightsMenu.MenuItems[0].SetRightBadge(UIMenuItem.BadgeStyle.Car);
 					Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle, 22, false);
 					XenonLightsOn = false;
 				};
 				xenonItem.Activated += delegate (UIMenu menu, UIMenuItem item) {
-					(H_1.MenuItems[1] as UIMenuItem).SetRightBadge(UIMenuItem.BadgeStyle.Car);
-					(H_1.MenuItems[0] as UIMenuItem).SetRightBadge(UIMenuItem.BadgeStyle.None);
+					headlightsMenu.MenuItems[1].SetRightBadge(UIMenuItem.BadgeStyle.Car);
+					headlightsMenu.MenuItems[0].SetRightBadge(UIMenuItem.BadgeStyle.None);
 					Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle, 22, true);
 					XenonLightsOn = true;
 				};
 
 				// Index 0 is Stock and index 1 is Xenon, matching the order the items are added
 				// below, so highlighting previews the lights.
-				H_1.OnIndexChange += delegate (UIMenu sender, int index) {
+				headlightsMenu.OnIndexChange += delegate (UIMenu sender, int index) {
 					Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle, 22, index == 1);
 				};
 
-				H_1.OnMenuClose += delegate (UIMenu _) {
+				headlightsMenu.OnMenuClose += delegate (UIMenu _) {
 					Function.Call(Hash.TOGGLE_VEHICLE_MOD, lowrider.Handle, 22, XenonLightsOn);
 				};
 
-				H_1.AddItem(stockItem);
-				H_1.AddItem(xenonItem);
-				H_1.RefreshIndex();
+				headlightsMenu.AddItem(stockItem);
+				headlightsMenu.AddItem(xenonItem);
+				headlightsMenu.RefreshIndex();
 
-				var HBtn = new UIMenuItem("Headlights");
-				AddItem(HBtn);
-				BindMenuToItem(H_1, HBtn);
+				var headlightsItem = new UIMenuItem("Headlights");
+				AddItem(headlightsItem);
+				BindMenuToItem(headlightsMenu, headlightsItem);
 
 			}
 			#endregion
@@ -162,7 +162,7 @@ namespace BennysMotorworks
 						// Stored first so the close handler restores this activated choice.
 						CurrentNeonLayout = (NeonLayout)layout.Value;
 						SetNeonLayout(lowrider, (NeonLayout)layout.Value);
-						(neonPosmenu.MenuItems as List<UIMenuItem>).ForEach(x => x.SetRightBadge(UIMenuItem.BadgeStyle.None));
+						neonPosmenu.MenuItems.ForEach(x => x.SetRightBadge(UIMenuItem.BadgeStyle.None));
 						item.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 					};
 
@@ -181,18 +181,18 @@ namespace BennysMotorworks
 				_children.Add(neonPosmenu);
 				neonPosmenu.RefreshIndex();
 
-				var NPBtn = new UIMenuItem("Neon Layout");
-				AddItem(NPBtn);
-				BindMenuToItem(neonPosmenu, NPBtn);
+				var neonLayoutItem = new UIMenuItem("Neon Layout");
+				AddItem(neonLayoutItem);
+				BindMenuToItem(neonPosmenu, neonLayoutItem);
 			}
 			#endregion
 			// Neon color
 			#region NeonColor
 			{
 				NeonColor = GetNeonColor(lowrider);
-				var neonPosmenu = new UIMenu("", "NEON COLOR");
-				neonPosmenu.SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
-				_children.Add(neonPosmenu);
+				var neonColorMenu = new UIMenu("", "NEON COLOR");
+				neonColorMenu.SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
+				_children.Add(neonColorMenu);
 				// Items cover enum entries 28 up to Length - 8, so item index n maps to _colors[n
 				// + 28]. The index handler relies on this offset.
 				_colors = (KnownColor[])Enum.GetValues(typeof(KnownColor));
@@ -216,21 +216,21 @@ namespace BennysMotorworks
 							NeonColor = carColor;
 							SetNeonColor(lowrider, carColor);
 
-							neonPosmenu.MenuItems.ForEach(y => y.SetRightBadge(UIMenuItem.BadgeStyle.None));
+							neonColorMenu.MenuItems.ForEach(y => y.SetRightBadge(UIMenuItem.BadgeStyle.None));
 							item.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 					};
-					neonPosmenu.AddItem(colorItem);
+					neonColorMenu.AddItem(colorItem);
 				}
-				neonPosmenu.OnIndexChange += delegate (UIMenu menu, int index) {
+				neonColorMenu.OnIndexChange += delegate (UIMenu menu, int index) {
 					SetNeonColor(lowrider, Color.FromKnownColor(_colors[index + 28]));
 				};
-				neonPosmenu.OnMenuClose += delegate (UIMenu menu) {
+				neonColorMenu.OnMenuClose += delegate (UIMenu menu) {
 					SetNeonColor(lowrider, NeonColor);
 				};
-				neonPosmenu.RefreshIndex();
-				var NCBtn = new UIMenuItem("Neon Color");
-				AddItem(NCBtn);
-				BindMenuToItem(neonPosmenu, NCBtn);
+				neonColorMenu.RefreshIndex();
+				var neonColorItem = new UIMenuItem("Neon Color");
+				AddItem(neonColorItem);
+				BindMenuToItem(neonColorMenu, neonColorItem);
 			}
 			#endregion
 
