@@ -88,12 +88,12 @@ namespace BennysMotorworks
 				newMenu.OnMenuClose += closeParts = delegate (UIMenu menu)
 				{
 					newMenu.OnMenuClose -= closeParts;
-					KeyValuePair<int, ModPreviewInfo> thisMod_ = MainMenu.ModNames.FirstOrDefault(pair => pair.Value.Name.ToUpper() == (newMenu.Subtitle as UIText).Caption);
+					KeyValuePair<int, ModPreviewInfo> closedMod = MainMenu.ModNames.FirstOrDefault(pair => pair.Value.Name.ToUpper() == (newMenu.Subtitle as UIText).Caption);
 
-					if (thisMod_.Equals(default(KeyValuePair<int, ModPreviewInfo>)))
+					if (closedMod.Equals(default(KeyValuePair<int, ModPreviewInfo>)))
 						return;
 
-					foreach (var item in thisMod_.Value.OpenParts)
+					foreach (var item in closedMod.Value.OpenParts)
 					{
 						lowrider.CloseDoor(item, false);
 					}
@@ -118,7 +118,7 @@ namespace BennysMotorworks
 				}
 			}
 
-			var PlateCol = new UIMenuItem("Plate Color");
+			var plateColorItem = new UIMenuItem("Plate Color");
 			var plateColorMenu = new UIMenu("", "PLATE COLOR");
 			plateColorMenu.SetBannerType(new Sprite("shopui_title_supermod", "shopui_title_supermod", new Point(), new Size()));
 			for (int i = 0; i < _plateNames.Length; i++)
@@ -128,10 +128,10 @@ namespace BennysMotorworks
 					item.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 				// Copy of the loop variable so each handler sets its own plate index.
 				var x = i;
-				item.Activated += delegate (UIMenu _, UIMenuItem __) {
+				item.Activated += delegate (UIMenu _, UIMenuItem selectedItem) {
 					_plateIndex = x;
 					plateColorMenu.MenuItems.ForEach(y => y.SetRightBadge(UIMenuItem.BadgeStyle.None));
-					__.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+					selectedItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
 					Function.Call(Hash.SET_VEHICLE_NUMBER_PLATE_TEXT_INDEX, lowrider.Handle, x);
 				};
 				plateColorMenu.AddItem(item);
@@ -149,8 +149,8 @@ namespace BennysMotorworks
 			};
 			plateColorMenu.RefreshIndex();
 			_children.Add(plateColorMenu);
-			AddItem(PlateCol);
-			BindMenuToItem(plateColorMenu, PlateCol);
+			AddItem(plateColorItem);
+			BindMenuToItem(plateColorMenu, plateColorItem);
 
 			RefreshIndex();
 
