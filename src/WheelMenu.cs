@@ -92,7 +92,7 @@ namespace BennysMotorworks
             Clear();
             _children.Clear();
 
-            WheelType = new Tuple<int, int>((int)Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
+            WheelType = new Tuple<int, int>(Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
                     Function.Call<int>(Hash.GET_VEHICLE_MOD, lowrider.Handle, (int)VehicleMod.FrontWheels));
 
             // Example: mod 40 gives Tyre 1 (40 / 31), and 40 % 31 = 9 is the rim within that
@@ -180,10 +180,10 @@ namespace BennysMotorworks
 
             _children.Add(colorMenu);
 
-            var colorItems = new UIMenuItem("Wheel Color");
-            AddItem(colorItems);
+            var wheelColorItem = new UIMenuItem("Wheel Color");
+            AddItem(wheelColorItem);
             
-            BindMenuToItem(colorMenu, colorItems);
+            BindMenuToItem(colorMenu, wheelColorItem);
 
             // Tyre selection menu
             var tyreSelectionMenu = new UIMenu("", "TYRES");
@@ -197,8 +197,8 @@ namespace BennysMotorworks
 
             for (var i = 0; i < _tyres.Length; i++)
             {
-                var item1 = new UIMenuItem(_tyres[i]);
-                tyreSelectionMenu.AddItem(item1);
+                var tyreItem = new UIMenuItem(_tyres[i]);
+                tyreSelectionMenu.AddItem(tyreItem);
 
                 var t = i;
 
@@ -206,11 +206,11 @@ namespace BennysMotorworks
                 // overridden below by the tyre block the current mod falls in.
                 if (i == 0 && !IsCustomTyre)
                 {
-                    item1.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                    tyreItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
                 }
                 else if (i == 2 && IsCustomTyre)
                 {
-                    item1.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                    tyreItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
                 }
 
 
@@ -221,18 +221,18 @@ namespace BennysMotorworks
                         // Clears only the items added so far. Later items in the loop cannot hold
                         // a badge from the default rule once this one matches.
                         tyreSelectionMenu.MenuItems.ForEach(x => x.SetRightBadge(UIMenuItem.BadgeStyle.None));
-                        item1.SetRightBadge(UIMenuItem.BadgeStyle.Car);
+                        tyreItem.SetRightBadge(UIMenuItem.BadgeStyle.Car);
                     }
                 }
 
-                item1.Activated += (menu, item) =>
+                tyreItem.Activated += (menu, item) =>
                 {
                     // Any tyre other than Stock counts as custom. It is passed as the
                     // mod-variation flag.
                     IsCustomTyre = (t > 0);
                     Tyre = t;
 
-                    var selectedWheel = new Tuple<int, int>((int) Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
+                    var selectedWheel = new Tuple<int, int>(Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
                         Function.Call<int>(Hash.GET_VEHICLE_MOD, lowrider.Handle, (int) VehicleMod.FrontWheels));
 
                     menu.MenuItems.ForEach(x => x.SetRightBadge(UIMenuItem.BadgeStyle.None));
@@ -247,16 +247,16 @@ namespace BennysMotorworks
                         // The vehicle must be switched to each type before building its submenu,
                         // and switched back at the end, as in BuildMenuFor.
                         lowrider.WheelType = (VehicleWheelType) 8;
-                        var bennyWheelTypeMenu = CreateWheelTypeMenu(lowrider, 8);
-                        _children.Add(bennyWheelTypeMenu);
+                        var originalsWheelTypeMenu = CreateWheelTypeMenu(lowrider, 8);
+                        _children.Add(originalsWheelTypeMenu);
                         wheelTypeMenu.ReleaseMenuFromItem(wheelTypeMenu.MenuItems[8]);
-                        wheelTypeMenu.BindMenuToItem(bennyWheelTypeMenu, wheelTypeMenu.MenuItems[8]);
+                        wheelTypeMenu.BindMenuToItem(originalsWheelTypeMenu, wheelTypeMenu.MenuItems[8]);
 
                         lowrider.WheelType = (VehicleWheelType) 9;
-                        var bennyWheelTypeMenu1 = CreateWheelTypeMenu(lowrider, 9);
-                        _children.Add(bennyWheelTypeMenu1);
+                        var bespokeWheelTypeMenu = CreateWheelTypeMenu(lowrider, 9);
+                        _children.Add(bespokeWheelTypeMenu);
                         wheelTypeMenu.ReleaseMenuFromItem(wheelTypeMenu.MenuItems[9]);
-                        wheelTypeMenu.BindMenuToItem(bennyWheelTypeMenu1, wheelTypeMenu.MenuItems[9]);
+                        wheelTypeMenu.BindMenuToItem(bespokeWheelTypeMenu, wheelTypeMenu.MenuItems[9]);
 
                         lowrider.WheelType = (VehicleWheelType) WheelType.Item1;
                     };
@@ -277,7 +277,7 @@ namespace BennysMotorworks
 
             tyreSelectionMenu.OnIndexChange += (menu, index) =>
             {
-                var selectedWheel = new Tuple<int, int>((int)Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
+                var selectedWheel = new Tuple<int, int>(Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
                     Function.Call<int>(Hash.GET_VEHICLE_MOD, lowrider.Handle, (int)VehicleMod.FrontWheels));
 
                 // Previews the highlighted tyre. Types 8 and 9 move to that tyre's block; other
@@ -295,7 +295,7 @@ namespace BennysMotorworks
 
             tyreSelectionMenu.OnMenuClose += menu =>
             {
-                var selectedWheel = new Tuple<int, int>((int)Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
+                var selectedWheel = new Tuple<int, int>(Function.Call<int>(Hash.GET_VEHICLE_WHEEL_TYPE, lowrider.Handle),
                     Function.Call<int>(Hash.GET_VEHICLE_MOD, lowrider.Handle, (int)VehicleMod.FrontWheels));
 
                 // Puts back the committed tyre. Other types kept their mod during preview, so only
@@ -434,18 +434,18 @@ namespace BennysMotorworks
                     mod.SetRightBadge(UIMenuItem.BadgeStyle.Car);
                 }
 
-                var mod1 = index;
+                var modIndex = index;
                 mod.Activated += (menu, selectedItem) =>
                 {
-                    WheelType = new Tuple<int, int>(wheelType, mod1);
+                    WheelType = new Tuple<int, int>(wheelType, modIndex);
 
                     // The type has to be set before the mod, because mod indexes are interpreted
                     // per wheel type.
                     Function.Call(Hash.SET_VEHICLE_WHEEL_TYPE, lowrider.Handle,
-                        (int)wheelType);
+                        wheelType);
 
                     Function.Call(Hash.SET_VEHICLE_MOD,
-                        lowrider.Handle, (int) VehicleMod.FrontWheels, mod1, false);
+                        lowrider.Handle, (int) VehicleMod.FrontWheels, modIndex, false);
 
                     foreach (var menuItem in mainMenu.MenuItems)
                     {
@@ -461,7 +461,7 @@ namespace BennysMotorworks
             mainMenu.OnIndexChange += (sender, index) =>
             {
                 Function.Call(Hash.SET_VEHICLE_WHEEL_TYPE, lowrider.Handle,
-                    (int)wheelType);
+                    wheelType);
 
                 if (wheelType == 8 || wheelType == 9)
                 {
@@ -496,15 +496,15 @@ namespace BennysMotorworks
 
         public static Tuple<int, int> GetVehiclePrimaryColor(Vehicle veh)
         {
-            var primaryColor = new OutputArgument();
-            var secondaryColor = new OutputArgument();
+            var paintType = new OutputArgument();
+            var color = new OutputArgument();
             var other = new OutputArgument();
 
 
             // The returned tuple holds only the first two out values. The third is read but
             // dropped.
-            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_1, veh.Handle, primaryColor, secondaryColor, other);
-            return new Tuple<int, int>(primaryColor.GetResult<int>(), secondaryColor.GetResult<int>());
+            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_1, veh.Handle, paintType, color, other);
+            return new Tuple<int, int>(paintType.GetResult<int>(), color.GetResult<int>());
         }
 
         public static Tuple<int, int> GetVehicleSecondaryColor(Vehicle veh)
