@@ -133,8 +133,8 @@ namespace BennysMotorworks
                         switch (colorType)
                         {
                             case 2:
-                                var chromeExtraColors = GetVehicleExtraColors(lowrider);
-                                SetVehicleExtraColors(lowrider, selectedColor, chromeExtraColors.Item2);
+                                var pearlExtraColors = GetVehicleExtraColors(lowrider);
+                                SetVehicleExtraColors(lowrider, selectedColor, pearlExtraColors.Item2);
                                 break;
                             case 1:
                             case 4:
@@ -213,13 +213,13 @@ namespace BennysMotorworks
         /// </summary>
         public static Tuple<int, int> GetVehiclePrimaryColor(Vehicle veh)
         {
-            OutputArgument colorPrimary = new OutputArgument();
-            OutputArgument colorSecondary = new OutputArgument();
-            OutputArgument colorPearl = new OutputArgument();
+            OutputArgument paintType = new OutputArgument();
+            OutputArgument color = new OutputArgument();
+            OutputArgument pearlColor = new OutputArgument();
 
-            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_1, veh.Handle, colorPrimary, colorSecondary, colorPearl);
+            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_1, veh.Handle, paintType, color, pearlColor);
 
-            return new Tuple<int, int>(colorPrimary.GetResult<int>(), colorSecondary.GetResult<int>());
+            return new Tuple<int, int>(paintType.GetResult<int>(), color.GetResult<int>());
         }
 
         /// <summary>
@@ -227,13 +227,13 @@ namespace BennysMotorworks
         /// </summary>
         public static Tuple<int, int> GetVehicleSecondaryColor(Vehicle veh)
         {
-            OutputArgument colorPrimary = new OutputArgument();
-            OutputArgument colorSecondary = new OutputArgument();
-            OutputArgument colorPearl = new OutputArgument();
+            OutputArgument paintType = new OutputArgument();
+            OutputArgument color = new OutputArgument();
+            OutputArgument pearlColor = new OutputArgument();
 
-            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_2, veh.Handle, colorPrimary, colorSecondary, colorPearl);
+            Function.Call(Hash.GET_VEHICLE_MOD_COLOR_2, veh.Handle, paintType, color, pearlColor);
 
-            return new Tuple<int, int>(colorPrimary.GetResult<int>(), colorSecondary.GetResult<int>());
+            return new Tuple<int, int>(paintType.GetResult<int>(), color.GetResult<int>());
         }
 
         /// <summary>
