@@ -300,15 +300,10 @@ namespace BennysMotorworks
 
                 // Puts back the committed tyre. Other types kept their mod during preview, so only
                 // the custom flag is restored; types 8 and 9 also get back the committed mod.
-                if (selectedWheel.Item1 != 8 && selectedWheel.Item1 != 9)
-                {
-                    Function.Call(Hash.SET_VEHICLE_MOD,
-                        lowrider.Handle, (int)VehicleMod.FrontWheels, selectedWheel.Item2, IsCustomTyre);
-                    return;
-                }
+                var committedMod = selectedWheel.Item1 == 8 || selectedWheel.Item1 == 9 ? WheelType.Item2 : selectedWheel.Item2;
 
                 Function.Call(Hash.SET_VEHICLE_MOD,
-                    lowrider.Handle, (int)VehicleMod.FrontWheels, WheelType.Item2, IsCustomTyre);
+                    lowrider.Handle, (int)VehicleMod.FrontWheels, committedMod, IsCustomTyre);
             };
 
             tyreSelectionMenu.RefreshIndex();
